@@ -47,7 +47,7 @@ namespace CashPrevRepGenLib
         [Description("Contagem")]
         Count,
         [Description("Contagem de distintos")]
-        CountDistinct,
+        DistinctCount,
         [Description("Valor máximo")]
         Max,
         [Description("Valor mínimo")]

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using CashPrevRepGenLib;
-using MineRex.Windows;
 using Csla.Wpf;
 using Csla.Validation;
 using Csla.Core;

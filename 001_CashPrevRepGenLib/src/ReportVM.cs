@@ -1,4 +1,3 @@
-using DAL;
 using Microsoft.Reporting.WinForms;
 using System;
 using System.Collections.Generic;
@@ -52,7 +51,7 @@ namespace CashPrevRepGenLib
 
                     parms.Add(new ReportParameter("HasWarnings", Data.HasWarnings.ToString(), true));
 
-                    parms.Add(new ReportParameter("UserName", UserName.ToString(), true));
+                    parms.Add(new ReportParameter("UserName", Data.UserName.ToString(), true));
 
                     o.Viewer.LocalReport.SetParameters(parms);
                 }

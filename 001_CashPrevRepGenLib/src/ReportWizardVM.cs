@@ -1141,7 +1141,7 @@ namespace CashPrevRepGenLib
                 }
                 else DoCancel();
                 Closing = true;
-                if (cea == null) CloseNotification.Raise();
+                if (cea == null) CloseNotification.Raise(null);
             }
             catch (Exception exe)
             {

@@ -42,6 +42,16 @@ namespace MineRex
 		Port,
 	}
 
+	/// <summary>
+	/// ISO 4217 codes of the currencies a currency converter is asked about.
+	/// </summary>
+	public enum CurrencyCodes
+	{
+		BRL,
+		USD,
+		EUR,
+	}
+
 
 	#endregion
 

@@ -11,7 +11,7 @@ using System.Windows;
 using System.Windows.Controls;
 using MineRex.Interactions;
 using MineRex.Views;
-using MineRex.Util;
+using static MineRex.Util;
 
 namespace CashPrevRepGenLib.Interactions
 {

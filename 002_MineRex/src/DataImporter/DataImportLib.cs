@@ -5,11 +5,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Controls.Primitives;
-using Csla.Data;
 using System.ComponentModel;
-using Csla.Core.FieldManager;
 using Csla;
-using Csla.Serialization;
 
 namespace MineRex.DataImporter
 {

@@ -21,6 +21,14 @@ namespace MineRex.Interactions
 		HideMainWindow,
 		AskPassword,
 		Dialog,
+		CloseWindow,
+		ShowWindow,
+		// Names used by the extensions' own interaction actions: each equals the request above
+		// that asks the same, so a request raised under one name reaches an action reading the other.
+		ShowTab = ShowMainTabControl,
+		HideTab = HideMainTabControl,
+		HandleUIDynamicallyAndReturnFeedback = Dialog,
+		Popup = Dialog,
 	}
 
 	public enum ModalityType
@@ -28,5 +36,10 @@ namespace MineRex.Interactions
 		None,
 		Local,
 		Global,
+		// Same values under the extensions' names (see InteractionRequestType).
+		NonModal = None,
+		ModalTask = Local,
+		ModalApplicationWindow = Global,
+		Modal = Global,
 	}
 }

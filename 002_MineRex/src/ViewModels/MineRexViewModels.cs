@@ -1,6 +1,5 @@
 using MineRex.Views;
 using Csla;
-using Csla.Core;
 using System;
 using System.Linq.Expressions;
 using System.Windows;
@@ -34,7 +33,5 @@ namespace MineRex.ViewModels
 	{
 		Object SelectedItem { get; set; }
 	}
-
-	public delegate bool SimpleRuleDelegate();
 
 }

@@ -888,7 +888,7 @@ namespace MineRex.ViewModels
         {
             //Dictionary can throw an InvalidOperationException if we try to remove items while iterating.  Get the keys first.
             KeyValuePair<string, UIValidationError>[] objValidationErrorKeyArray = new KeyValuePair<string, UIValidationError>[this._objUIValidationErrorDictionary.Count];
-            this._objUIValidationErrorDictionary.CopyTo(objValidationErrorKeyArray, 0);
+            ((ICollection<KeyValuePair<string, UIValidationError>>)this._objUIValidationErrorDictionary).CopyTo(objValidationErrorKeyArray, 0);
 
             int intLastIndex = this._objUIValidationErrorDictionary.Count - 1;
             for (int i = 0; i <= intLastIndex; i++)

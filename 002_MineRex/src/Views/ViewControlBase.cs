@@ -97,7 +97,7 @@ namespace MineRex.Views
                     // the one in args, so the message lists every exception-based error on that
                     // target. For example, a friendly name of Price with an inner exception
                     // message of Value too long gives the line "Price tem erro Value too long".
-                    ValidationErrorCollection coll = Validation.GetErrors((DependencyObject)args.OriginalSource);
+                    var coll = Validation.GetErrors((DependencyObject)args.OriginalSource);
                     foreach (ValidationError itemrule in coll)
                     {
                         if (itemrule.RuleInError is ExceptionValidationRule)

@@ -4,6 +4,20 @@ namespace dao
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
 
+    // Bases and collections named by the two interfaces below. Nothing calls through them, so they
+    // are declared without members.
+    public interface _DAO
+    {
+    }
+
+    public interface TableDefs
+    {
+    }
+
+    public interface Workspaces
+    {
+    }
+
     [ComImport, TypeIdentifier]
     [Guid("00000071-0000-0010-8000-00AA006D2EA4"), DefaultMember("TableDefs")]
     public interface Database : _DAO

@@ -1,0 +1,7 @@
+namespace WFRptViewer
+{
+    public interface IReportDataVM
+    {
+        void InitializationProc(ReportVw o);
+    }
+}
