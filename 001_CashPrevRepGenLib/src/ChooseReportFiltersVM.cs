@@ -129,6 +129,7 @@ namespace CashPrevRepGenLib
         {
             try
             {
+                SelectedFilters = null;
                 //Fecha a janela
                 CloseNotification.Raise(null);
             }

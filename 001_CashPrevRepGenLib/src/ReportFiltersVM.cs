@@ -511,11 +511,14 @@ namespace CashPrevRepGenLib
                         return;
                     } else if (x == MessageBoxResult.Yes) {
                         if (Model.IsNew || Util.IsNullOrBlank(Model.FilterName)) {
-                            ReportFilters md1 = Model;
-                            GenericInteractionRequestEventArgs e = new GenericInteractionRequestEventArgs(this, ModalityType.Modal, DAL.AppTitle, InteractionRequestType.Popup, typeof(FilterNameVw));
+                            FilterNameVM vm = new FilterNameVM(Model);
+                            GenericInteractionRequestEventArgs e = new GenericInteractionRequestEventArgs(vm, ModalityType.Modal, DAL.AppTitle, InteractionRequestType.Popup, typeof(FilterNameVw));
                             GenericInteractionNotification.Raise(e);
 
-                            if ((object)Model == (object)md1)
+                            if (vm.Canceled)
+                                return;
+                            Save();
+                            if (Error != null)
                                 return;
                         } else {
                             Save();

@@ -69,6 +69,13 @@ namespace ImportExample
         }
     }
 
+    public class ExampleApp : MineRex.ILorsavanApp
+    {
+        public System.Windows.Window MainWindow { get; set; }
+        public string Title { get { return "Exemplo de importação"; } }
+        public System.Drawing.Icon Icon { get { return System.Drawing.SystemIcons.Application; } }
+    }
+
     static class Program
     {
         static int Main(string[] args)
@@ -120,7 +127,9 @@ namespace ImportExample
 
         static void ShowWizard(DataImporter wizard)
         {
-            new DataImporterView { DataContext = wizard, Title = wizard.Caption }.ShowDialog();
+            DataImporterView view = new DataImporterView { DataContext = wizard, Title = wizard.Caption };
+            MineRex.Util.App = new ExampleApp { MainWindow = view };
+            view.ShowDialog();
         }
     }
 }

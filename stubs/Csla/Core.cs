@@ -176,6 +176,7 @@ namespace Csla.Core
             MarkDirty();
             ValidationRules.CheckRules(propertyInfo);
             OnPropertyChanged(propertyInfo.Name);
+            OnPropertyChanged("BrokenRulesCollection");
         }
 
         internal object ReadValue(IPropertyInfo propertyInfo)

@@ -75,8 +75,8 @@ namespace MineRex.ViewModels
         bool inEdition;
 
         /// <summary>
-        /// These flags are serialized, so they travel with BeginEdit snapshots; isDirty is private
-        /// here, which matters for how CancelEdit restores fields.
+        /// These flags are serialized, so they travel with BeginEdit snapshots and CancelEdit
+        /// restores them.
         /// </summary>
         protected bool isNew;
         protected bool isChildChanged;
@@ -476,9 +476,9 @@ namespace MineRex.ViewModels
                 ViewModelBase objOldBase = Util.DesserializeObject<ViewModelBase>(this.OldProperties);
 
                 //apply old properties
-                FieldInfo[] fields = this.GetType().GetFields(BindingFlags.Public
-                                                              | BindingFlags.Instance | BindingFlags.NonPublic);
-                foreach (FieldInfo field in fields)
+                for (Type type = this.GetType(); type != null; type = type.BaseType)
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.DeclaredOnly
+                                                              | BindingFlags.Instance | BindingFlags.NonPublic))
                 {
                     if (!field.IsNotSerialized)
                     {

@@ -12,5 +12,15 @@ namespace MineRex.Views
         {
             InitializeComponent();
         }
+
+        // A PasswordBox cannot bind its Password, so each change is copied to the input box's Response.
+        private void pwdResponse_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            MineRex.ViewModels.InteractionInputBox vm = this.DataContext as MineRex.ViewModels.InteractionInputBox;
+            if (vm != null)
+            {
+                vm.Response = pwdResponse.Password;
+            }
+        }
     }
 }
