@@ -11,36 +11,16 @@ using System.Windows.Input;
 namespace MineRex.Commands
 {
     [Serializable]
-    public class RelayCommand : ICommand
+    public class RelayCommand : RelayCommand<object>
     {
-        private readonly Action<object> m_Execute;
-        private readonly Predicate<object> m_CanExecute;
-
         public RelayCommand(Action<object> execute, Predicate<object> canExecute)
+            : base(execute, canExecute)
         {
-            m_Execute = execute;
-            m_CanExecute = canExecute;
-        }
-
-        public event EventHandler CanExecuteChanged
-        {
-            add { CommandManager.RequerySuggested += value; }
-            remove { CommandManager.RequerySuggested -= value; }
-        }
-
-        public bool CanExecute(object parameter)
-        {
-            return m_CanExecute == null || m_CanExecute(parameter);
-        }
-
-        public void Execute(object parameter)
-        {
-            m_Execute(parameter);
         }
     }
 
     /// <summary>
-    /// The same with a typed parameter: the command parameter is cast to T (null gives default(T)).
+    /// The command with a typed parameter: the command parameter is cast to T (null gives default(T)).
     /// </summary>
     [Serializable]
     public class RelayCommand<T> : ICommand
