@@ -139,11 +139,7 @@ namespace CashPrevRepGenLib
                 ReportDefinitions.Add(rd);
             ReorderReports();
             m_InitialReports = new HashSet<string>(ReportDefinitions.Select(r => r.Id));
-            ReportFiltersVM.ListaContas = DAL.GetContas();
-            ReportFiltersVM.ListaRecDesps = DAL.GetRecDesps();
-            ReportFiltersVM.ListaCCustos = DAL.GetCCustos();
-            ReportFiltersVM.ListaClientes = DAL.GetClientes();
-            ReportFiltersVM.ListaFornecedores = DAL.GetFornecedores();
+            ReportFiltersVM.GetListas();
         }
 
         public void Show()

@@ -53,7 +53,7 @@ namespace CashPrevRepGenLib
             Model.BeginEdit();
         }
 
-        private void GetListas()
+        internal static void GetListas()
         {
             ListaCCustos = DAL.GetCCustos();
             ListaClientes = DAL.GetClientes();
