@@ -166,7 +166,8 @@ namespace CashPrevRepGenLib
 				}
 				
 				totalLabel = stbValores.ToString();
-				totalLabel = totalLabel.Substring(0, totalLabel.LastIndexOf(@" &amp; "" | "" &amp; "));
+				int fimTotal = totalLabel.LastIndexOf(@" &amp; "" | "" &amp; ");
+				totalLabel = totalLabel.Substring(0, fimTotal >= 0 ? fimTotal : totalLabel.LastIndexOf(" &amp; "));
 
 				AddGrandTotalRow(rows, 1, totalLabel);
 			}

@@ -204,7 +204,7 @@ namespace CashPrevRepGenLib
         }
 
         public static readonly PropertyInfo<byte[]> ImageDataProperty = RegisterProperty<byte[]>(
-            new PropertyInfo<byte[]>("ImageDataProperty", "Imagem", null));
+            new PropertyInfo<byte[]>("ImageData", "Imagem", null));
 
         public byte[] ImageData
         {

@@ -176,6 +176,12 @@ namespace CashPrevRepGenLib
                         {
                             //Salva o registro
                             Save();
+                            if (Error != null)
+                            {
+                                if (e != null)
+                                    e.Cancel = true;
+                                return;
+                            }
                         }
                         else
                         {

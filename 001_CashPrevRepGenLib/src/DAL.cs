@@ -296,10 +296,8 @@ namespace CashPrevRepGenLib
             var company = Query("SELECT company, image_data FROM rg_company_info",
                                 r => new CompanyInfoRpt { Company = Str(r, 0), ImageData = r.IsDBNull(1) ? null : (byte[])r[1] }).FirstOrDefault();
 
-            // The caller reads the definition through MemoryStream.GetBuffer: a buffer exactly as long as the data.
             var rdlc = new MemoryStream();
             using (var s = report.GenerateDefStream()) s.CopyTo(rdlc);
-            rdlc.Capacity = (int)rdlc.Length;
             rdlc.Position = 0;
 
             return new ReportData

@@ -58,7 +58,7 @@ namespace CashPrevRepGenLib
       set { SetProperty(TypesOfAggregationProperty, value); }
     }
 
-    public static readonly PropertyInfo<string> GroupNameProperty = RegisterProperty<string>(new PropertyInfo<string>("Name", "Conta"));
+    public static readonly PropertyInfo<string> GroupNameProperty = RegisterProperty<string>(new PropertyInfo<string>("GroupName", "Conta"));
     public string GroupName
     {
       get { return GetProperty(GroupNameProperty); }

@@ -37,7 +37,7 @@ namespace CashPrevRepGenLib
 		}
 
 		public static readonly PropertyInfo<string> AccountNameProperty =
-			RegisterProperty<string>(new PropertyInfo<string>("Name", "Conta"));
+			RegisterProperty<string>(new PropertyInfo<string>("AccountName", "Conta"));
 		public string AccountName
 		{
 			get { return GetProperty<string>(AccountNameProperty); }

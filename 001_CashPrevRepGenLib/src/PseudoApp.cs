@@ -30,8 +30,8 @@ namespace CashPrevRepGenLib
       {
         if (_Icon == null)
         {
-          System.IO.Stream strm = System.Windows.Application.GetResourceStream(new Uri("pack://application:,,,/CashRLib;component/images/" + "cashprev.ico")).Stream;
-          _Icon = new System.Drawing.Icon(strm);
+          using (System.IO.Stream strm = System.Windows.Application.GetResourceStream(new Uri("pack://application:,,,/CashRLib;component/images/" + "cashprev.ico")).Stream)
+            _Icon = new System.Drawing.Icon(strm);
         }
 
         return _Icon;

@@ -463,7 +463,7 @@ namespace CashPrevRepGenLib
                 ReportData rd = DAL.GetReportData(Report, Model);
                 rd.ReportTitle = Report.ReportName;
 
-                MemoryStream ms = new MemoryStream((rd.ReportDefData as MemoryStream).GetBuffer());
+                MemoryStream ms = new MemoryStream((rd.ReportDefData as MemoryStream).ToArray());
                 string xxx = new StreamReader(ms, System.Text.Encoding.UTF8).ReadToEnd();
                 ms.Position = 0;
 
@@ -590,6 +590,11 @@ namespace CashPrevRepGenLib
                         if (Model.IsValid) {
                             Closing = true;
                             Save();
+                            if (Error != null) {
+                                if (ce != null)
+                                    ce.Cancel = true;
+                                return;
+                            }
                         } else {
                             Util.MessageBox("Há erros neste formulário. Corrija-os antes de salvá-lo.", DAL.AppTitle, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                             if (ce != null)

@@ -725,28 +725,28 @@ namespace CashPrevRepGenLib
                 switch (rptColor)
                 {
                     case ReportColors.RptBorderColor:
-                        p = ToDrawingColor(BorderColor.Color);
+                        p = ToDrawingColor(BorderColor?.Color);
                         break;
                     case ReportColors.RptSeparatorsColor:
-                        p = ToDrawingColor(SeparatorsColor.Color);
+                        p = ToDrawingColor(SeparatorsColor?.Color);
                         break;
                     case ReportColors.RptFieldDataBGColor:
-                        p = ToDrawingColor(FieldDataBGColor.Color);
+                        p = ToDrawingColor(FieldDataBGColor?.Color);
                         break;
                     case ReportColors.RptFieldDataFGColor:
-                        p = ToDrawingColor(FieldDataFGColor.Color);
+                        p = ToDrawingColor(FieldDataFGColor?.Color);
                         break;
                     case ReportColors.RptFieldTitleBGColor:
-                        p = ToDrawingColor(FieldTitleBGColor.Color);
+                        p = ToDrawingColor(FieldTitleBGColor?.Color);
                         break;
                     case ReportColors.RptFieldTitleFGColor:
-                        p = ToDrawingColor(FieldTitleFGColor.Color);
+                        p = ToDrawingColor(FieldTitleFGColor?.Color);
                         break;
                     case ReportColors.RptGroupTextBGColor:
-                        p = ToDrawingColor(GroupTextBGColor.Color);
+                        p = ToDrawingColor(GroupTextBGColor?.Color);
                         break;
                     case ReportColors.RptGroupTextFGColor:
-                        p = ToDrawingColor(GroupTextFGColor.Color);
+                        p = ToDrawingColor(GroupTextFGColor?.Color);
                         break;
                 }
 
@@ -1088,6 +1088,7 @@ namespace CashPrevRepGenLib
                 {
                     Model.ReportDefData = Model.GenerateDefStream();
                     Save();
+                    if (Error != null) return;
                     Parent.SelectedReport = null;
                     Parent.RemoveReport(Model.Id);
                     Parent.ReportDefinitions.Add(Model);
@@ -1123,7 +1124,12 @@ namespace CashPrevRepGenLib
                         if (Model.IsValid)
                         {
                             Closing = true;
-                            Save();
+                            CommandSave_Executed(null);
+                            if (Model.IsDirty)
+                            {
+                                if (cea != null) cea.Cancel = true;
+                                return;
+                            }
                         }
                         else
                         {
@@ -1242,8 +1248,9 @@ namespace CashPrevRepGenLib
             return System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B);
         }
 
-        private System.Drawing.Color ToDrawingColor(Color color)
+        private System.Drawing.Color ToDrawingColor(Color? brushColor)
         {
+            Color color = brushColor ?? Colors.Black;
             return System.Drawing.Color.FromArgb(color.A, color.R, color.G, color.B);
         }
 
@@ -1272,6 +1279,7 @@ namespace CashPrevRepGenLib
                     rd.ReportDefData = rd.GenerateDefStream();
                     Model = rd;
                     Save();
+                    if (Error != null) return;
                     backup.CancelEdit();
                     Parent.SelectedReport = null;
                     Parent.ReportDefinitions.Add(Model);

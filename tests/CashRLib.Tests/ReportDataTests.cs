@@ -80,7 +80,7 @@ public class ReportDataTests
         // the steps of ReportFiltersVM.CommandShowReport (which names WPF message boxes, so it can't run under Mono)
         var data = DAL.GetReportData(rd, f);
         var document = new XmlDocument();
-        document.LoadXml(new StreamReader(new MemoryStream(((MemoryStream)data.ReportDefData).GetBuffer()), Encoding.UTF8).ReadToEnd());
+        document.LoadXml(new StreamReader(new MemoryStream(((MemoryStream)data.ReportDefData).ToArray()), Encoding.UTF8).ReadToEnd());
         var ms = new MemoryStream();
         document.Save(ms);
         ms.Position = 0;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Xml;
@@ -87,7 +88,10 @@ public class ReportDefinitionTests
         rd.SortFields.Add(Host.Field("DesConta", 0));
         rd.SortFields[0].SortDirection = SortDirections.Descending;
         var g = GroupInfo.NewGroupInfo();
+        var changed = new List<string>();
+        g.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
         g.GroupName = "GrupoConta"; g.Field = Host.Field("CodConta", 0);
+        Assert.Contains("GroupName", changed);   // what the wizard's group list listens for
         g.TypesOfAggregation[(int)AggregationTypes.Count] = true;
         rd.Groups.Add(g);
         rd.ShowGrandTotal = true;
@@ -117,5 +121,20 @@ public class ReportDefinitionTests
         // every body row has its leaf member in the row hierarchy
         Assert.Equal(doc.SelectNodes("//r:TablixRow", m).Count,
                      doc.SelectNodes("//r:TablixRowHierarchy//r:TablixMember[not(r:TablixMembers)]", m).Count);
+    }
+
+    [Fact]
+    public void GenerateDefStream_with_no_aggregation_chosen_for_the_grand_total_writes_its_title_alone()
+    {
+        var rd = Host.NewReport("T-Sem agregação", "Valor");
+        rd.ShowGrandTotal = true;
+        rd.GrandTotal.TypesOfAggregation[(int)AggregationTypes.Sum] = false;
+
+        var doc = new XmlDocument();
+        doc.Load(rd.GenerateDefStream());
+        var m = new XmlNamespaceManager(doc.NameTable);
+        m.AddNamespace("r", "http://schemas.microsoft.com/sqlserver/reporting/2008/01/reportdefinition");
+        string Value(string box) => doc.SelectSingleNode("//r:Textbox[@Name='" + box + "']//r:Value", m)?.InnerText;
+        Assert.Equal("=\"TOTAIS GERAIS: \"", Value("txtGrandTotal1"));
     }
 }

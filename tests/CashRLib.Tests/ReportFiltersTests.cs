@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using CashPrevRepGenLib;
 using Csla.Validation;
@@ -61,8 +62,11 @@ public class ReportFiltersTests
             var novo = AccountInfo.NewAccountInfo();
             novo.Codigo = "203"; novo.CodPai = "200"; novo.AccountName = "Banco C";
             present.Add(novo);
+            var renamed = new List<string>();
+            saved.ListaContas.Single(a => a.Codigo == "100").PropertyChanged += (s, e) => renamed.Add(e.PropertyName);
             // the steps of ReportFiltersVM.CommandLoadFilters (it names a WPF window type, so it can't run under Mono)
             saved.AjustaListas(present, saved.ListaContas);
+            Assert.Contains("AccountName", renamed);   // what the account tree's binding listens for
             Assert.Equal("Banco A,Banco C,Bancos,Caixa geral,Contas de capital",
                          string.Join(",", saved.ListaContas.Select(a => a.AccountName).OrderBy(n => n, StringComparer.Ordinal)));
 
