@@ -356,7 +356,7 @@ namespace MineRex
             //Hash the string in the byte[]
             hashbytes = HashData(Encoding.ASCII.GetBytes(StringToHash));
 
-            return Encoding.ASCII.GetString(HashBytes) == Encoding.ASCII.GetString(hashbytes);
+            return HashBytes.SequenceEqual(hashbytes);
         }
 
 

@@ -1,7 +1,7 @@
 /*
  * Keeps the application's options in one static dictionary keyed by the names in UserOverrides,
  * stores it AES-encrypted in options.dat in the application folder, and mirrors each value into
- * the running configuration. LoadCustomSettings must run first: it writes defaults or reads the
+ * the exe configuration. LoadCustomSettings must run first: it writes defaults or reads the
  * file, then builds the connection string for the selected database type and saves the exe
  * configuration. SetPropertyValue writes to both the dictionary and the configuration, while
  * GetPropertyValue reads only the dictionary. Save rebuilds the connection string, saves the
@@ -127,7 +127,8 @@ namespace MineRex
                 // value is stored as its ToString text, so the int 0 becomes "0".
                 if (!(value.GetType().IsAssignableFrom(typeof(MyConnectionString))))
                 {
-                    ConfigurationManager.AppSettings[PropertyName] = value.ToString();
+                    Config.AppSettings.Settings.Remove(PropertyName);
+                    Config.AppSettings.Settings.Add(PropertyName, value.ToString());
                     ConfigurationManager.RefreshSection("AppSettings");
                 }
             }
@@ -142,7 +143,8 @@ namespace MineRex
                 }
                 else
                 {
-                    ConfigurationManager.AppSettings[PropertyName] = string.Empty;
+                    Config.AppSettings.Settings.Remove(PropertyName);
+                    Config.AppSettings.Settings.Add(PropertyName, string.Empty);
                     ConfigurationManager.RefreshSection("AppSettings");
                 }
             }
@@ -357,10 +359,16 @@ namespace MineRex
                 aesManaged.CreateDecryptor(Key, IV),
                 CryptoStreamMode.Read);
             
-            // If the file's root object is not this dictionary type, the as cast gives null.
-            _Settings = (Desrializer.Deserialize(cStream)) as Dictionary<string, object>;
-            cStream.Close();
-            fStream.Close();
+            try
+            {
+                // If the file's root object is not this dictionary type, the as cast gives null.
+                _Settings = (Desrializer.Deserialize(cStream)) as Dictionary<string, object>;
+            }
+            finally
+            {
+                cStream.Close();
+                fStream.Close();
+            }
             // Mirrors every loaded value into configuration, as SetPropertyValue would do for each
             // stored option.
             foreach (KeyValuePair<string, object> cpPair in _Settings)

@@ -3,10 +3,12 @@
  * the caller's callback, returning nothing itself. StartRequest stores the callback and URL and
  * starts the thread. DoRequest then creates the request and calls BeginGetResponse with a
  * RequestState holding the thread and request, which the callback receives as its AsyncState.
+ * When the request can't start, the callback gets a faulted Task whose Exception holds the cause.
  */
 using System;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace MineRex
 {
@@ -81,8 +83,13 @@ namespace MineRex
                 // EndGetResponse on state.request to get the response.
                 request.BeginGetResponse(_callback, state);
             }
-            catch
+            catch (Exception ex)
             {
+                // The callback still runs, with a faulted result that carries the cause, so the
+                // caller does not wait forever; its EndGetResponse call then fails.
+                TaskCompletionSource<WebResponse> failed = new TaskCompletionSource<WebResponse>(state);
+                failed.SetException(ex);
+                _callback(failed.Task);
                 if (state != null && state.Thread != null)
                 {
                     state.Thread.Abort();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MineRex.DataImporter;
+using MineRex.ViewModels;
 using Xunit;
 
 namespace MineRex.Tests
@@ -75,6 +76,13 @@ namespace MineRex.Tests
             Assert.Equal(DataImportStep.ImportResult, wizard.Step);
             Assert.Equal(new[] { error }, importer.Errors);
             Assert.Null(importer.Imported);
+        }
+
+        [Fact]
+        public void SettingListsNameEachChoiceAlsoForANullableSetting()
+        {
+            var choices = ((object[])new EnumerationExtension(typeof(TextQualifier?)).ProvideValue(null)).Cast<EnumerationExtension.EnumerationMember>();
+            Assert.Equal("DoubleQuotes Aspas duplas|None Nenhum", string.Join("|", choices.Select(c => c.Value + " " + c.Description)));
         }
     }
 }

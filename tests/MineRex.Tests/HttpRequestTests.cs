@@ -59,5 +59,18 @@ namespace MineRex.Tests
                 listener.Stop();
             }
         }
+
+        [Fact]
+        public void CallbackIsCalledWithTheCauseWhenTheRequestCannotStart()
+        {
+            using (var done = new ManualResetEvent(false))
+            {
+                IAsyncResult result = null;
+                new HttpWebRequest_BeginGetResponse().StartRequest(ar => { result = ar; done.Set(); }, "endereço inválido");
+
+                Assert.True(done.WaitOne(TimeSpan.FromSeconds(10)), "the callback was never called");
+                Assert.IsType<UriFormatException>(((System.Threading.Tasks.Task)result).Exception.InnerException);
+            }
+        }
     }
 }

@@ -39,6 +39,9 @@ namespace MineRex.Tests
             Assert.Equal("Nome é obrigatório." + Environment.NewLine + "Idade deve ser ao menos 18.", vm.Error);
             Assert.False(vm.IsValid);
 
+            vm.Name = null;   // an unfilled field
+            Assert.Equal("Nome é obrigatório.", vm["Name"]);
+
             vm.Name = "Bia";
             vm.Age = 18;
             Assert.Null(vm["Name"]);
@@ -79,12 +82,14 @@ namespace MineRex.Tests
 
             vm.Name = "Carla";
             vm.Age = 5;
+            vm.Modality = MineRex.Interactions.ModalityType.Global;
             vm.MarkChildChanged(true);
             Assert.True(vm.IsDirty);
 
             vm.CancelEdit();
             Assert.Equal("Ana", vm.Name);
             Assert.Equal(30, vm.Age);
+            Assert.Equal(MineRex.Interactions.ModalityType.None, vm.Modality);
             Assert.False(vm.IsChildChanged, "IsChildChanged");
             Assert.False(vm.IsSelfDirty, "IsSelfDirty");
             Assert.False(vm.InEdition);

@@ -522,7 +522,14 @@ namespace MineRex.DataImporter
                     case "UINT":
                     case "LONG":
                     case "ULONG":
+                    case "INT16":
+                    case "UINT16":
+                    case "INT32":
+                    case "UINT32":
+                    case "INT64":
+                    case "UINT64":
                         return "Número inteiro";
+                    case "SINGLE":
                     case "FLOAT":
                     case "DOUBLE":
                     case "DECIMAL":

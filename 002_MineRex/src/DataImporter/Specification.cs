@@ -284,17 +284,16 @@ namespace MineRex.DataImporter
         public Specification() { }
 
         /// <summary>
-        /// Raises PropertyChanged and marks the specification changed, but only when at least one
-        /// handler is attached. With no subscribers, a setting change leaves DataChanged as it was.
+        /// Raises PropertyChanged when at least one handler is attached, and marks the
+        /// specification changed either way.
         /// </summary>
         public virtual void OnPropertyChanged(string PropertyName)
         {
             if (PropertyChangedHandlers != null)
             {
                 PropertyChangedHandlers(this, new PropertyChangedEventArgs(PropertyName));
-
-                DataChanged = true;
             }
+            DataChanged = true;
         }
     }
 

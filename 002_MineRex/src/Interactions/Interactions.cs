@@ -30,7 +30,7 @@ namespace MineRex.Interactions
 
         public void Add(object item)
         {
-            this.InnerList.Add(item);
+            this.List.Add(item);
         }
 
         protected override void OnInsert(int index, object value) {

@@ -48,14 +48,14 @@ namespace MineRex.ViewModels
             {
                 if (value != _enumType)
                 {
-                    // A Nullable enum passes the check through its underlying type, but the
-                    // original type is the one that gets stored.
+                    // A Nullable enum passes the check through its underlying type, which is the
+                    // one that gets stored.
                     Type enumType = Nullable.GetUnderlyingType(value) ?? value;
 
                     if (enumType.IsEnum == false)
                         throw new ArgumentException("Type must be an Enum.");
 
-                    _enumType = value;
+                    _enumType = enumType;
                 }
             }
         }

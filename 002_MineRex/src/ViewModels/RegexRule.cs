@@ -23,7 +23,8 @@ namespace MineRex.ViewModels
         {
             // Regex.Match searches anywhere in the text unless the pattern is anchored, so the
             // value "abc" passes the pattern "b".
-            if (Regex.Match(domainObject.GetType().GetProperty(PropertyName).GetValue(domainObject, null).ToString(), _regex).Success)
+            // A null value is checked as empty text.
+            if (Regex.Match(System.Convert.ToString(domainObject.GetType().GetProperty(PropertyName).GetValue(domainObject, null)), _regex).Success)
                 return true;
             else
                 return false;

@@ -45,8 +45,13 @@ namespace MineRex.ViewModels
 
         void MyInitializeThis()
         {
+            // A template applied again subscribes nothing twice.
+            this.Unloaded -= ControlBase_Unloaded;
+            this.Loaded -= ControlBase_Loaded;
             this.Unloaded += ControlBase_Unloaded;
             this.Loaded += ControlBase_Loaded;
+            if (_objErrorEventRoutedEventHandler != null)
+                return;
 
             //Handles application exceptions
             _objErrorEventRoutedEventHandler = new RoutedEventHandler(ExceptionValidationErrorHandler);

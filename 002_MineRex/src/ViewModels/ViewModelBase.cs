@@ -560,7 +560,7 @@ namespace MineRex.ViewModels
 
                 if(strModel.ToUpper() == "MODEL")
                 {
-                    pi = objProperty.GetProperty(strModel);
+                    pi = objProperty.GetProperty("Model");
 
                     var iModel = pi.GetValue(this, null) as IGetPropertyFriendlyName;
 
@@ -849,7 +849,6 @@ namespace MineRex.ViewModels
         /// </summary>
         protected void ClearUIValidationErrors()
         {
-            // Unlike the add and remove methods, this does not raise a change for AllErrors.
             this._objUIValidationErrorDictionary.Clear();
             
             PropertyChangedEventHandler handler = this.PropertyChangedHandlers;
@@ -857,6 +856,7 @@ namespace MineRex.ViewModels
             {
                 handler(this, new PropertyChangedEventArgs("UIValidationErrorUserMessages"));
                 handler(this, new PropertyChangedEventArgs("UIValidationErrorCount"));
+                handler(this, new PropertyChangedEventArgs("AllErrors"));
             }
         }
 

@@ -55,8 +55,13 @@ namespace MineRex.Views
 
         private void MyInitializeThis()
         {
+            // A template applied again subscribes nothing twice.
+            this.Unloaded -= new RoutedEventHandler(ControlBase_Unloaded);
+            this.Loaded -= new RoutedEventHandler(ControlBase_Loaded);
             this.Unloaded += new RoutedEventHandler(ControlBase_Unloaded);
             this.Loaded += new RoutedEventHandler(ControlBase_Loaded);
+            if (_objErrorEventRoutedEventHandler != null)
+                return;
 
             _objErrorEventRoutedEventHandler = new RoutedEventHandler(ExceptionValidationErrorHandler);
             // Passing true for handledEventsToo lets the handler see errors even when a child has
@@ -73,8 +78,8 @@ namespace MineRex.Views
             BindingExpression oldBindingExpression = (BindingExpression)args.Error.BindingInError;
 
             // Errors whose binding has no source object are ignored, because no class name can be
-            // taken from them.
-            if (oldBindingExpression.DataItem == null)
+            // taken from them, and so are errors while the data context is no view model.
+            if (oldBindingExpression.DataItem == null || objViewModel == null)
             {
                 return;
             }
