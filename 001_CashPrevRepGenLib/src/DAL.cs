@@ -296,10 +296,6 @@ namespace CashPrevRepGenLib
             var company = Query("SELECT company, image_data FROM rg_company_info",
                                 r => new CompanyInfoRpt { Company = Str(r, 0), ImageData = r.IsDBNull(1) ? null : (byte[])r[1] }).FirstOrDefault();
 
-            var rdlc = new MemoryStream();
-            using (var s = report.GenerateDefStream()) s.CopyTo(rdlc);
-            rdlc.Position = 0;
-
             return new ReportData
             {
                 Lancamentos = lancamentos,
@@ -309,7 +305,7 @@ namespace CashPrevRepGenLib
                 RefDataIni = filters.DataRefIni, RefDataFim = filters.DataRefFim,
                 UserName = UserName,
                 HasWarnings = !IsAdministrator,
-                ReportDefData = rdlc
+                ReportDefData = report.GenerateDefStream()
             };
         }
 
