@@ -1145,7 +1145,7 @@ namespace CashPrevRepGenLib
 
 		private void AddRowHierarchy()
 		{
-			XmlElement rowMember, groupMember, groupMembers;
+			XmlElement rowMember, groupMember, groupExpressions;
 			var rowMembers = (TablixMain.GetElementsByTagName("TablixRowHierarchy")[0] as XmlElement).GetElementsByTagName("TablixMembers")[0] as XmlElement;
 
 			if (ReportDef.ShowGrandTotal)
@@ -1153,8 +1153,8 @@ namespace CashPrevRepGenLib
 				rowMember = AddElement(rowMembers, "TablixMember", null);
 				groupMember = AddElement(rowMember, "Group", null);
 				groupMember.Attributes.Append(Document.CreateAttribute("Name")).Value = "GrandTotal";
-				groupMembers = AddElement(groupMember, "GroupExpressions", null);
-				AddElement(groupMembers, "GroupExpression", "=True");
+				groupExpressions = AddElement(groupMember, "GroupExpressions", null);
+				AddElement(groupExpressions, "GroupExpression", "=True");
 				rowMembers = AddElement(rowMember, "TablixMembers", null);
 
 				if (ReportDef.Groups.Count > 0)
@@ -1194,19 +1194,19 @@ namespace CashPrevRepGenLib
 		private void AddGroupHierarchy(XmlElement membs, GroupInfo gi)
 		{
 			XmlElement memb, groupMember;
-			XmlElement rowMembers = null;
+			XmlElement rowMember = null;
 			
 			memb = membs;
 
-			rowMembers = AddElement(memb, "TablixMember", null);
-			groupMember = AddElement(rowMembers, "Group", null);
+			rowMember = AddElement(memb, "TablixMember", null);
+			groupMember = AddElement(rowMember, "Group", null);
 			groupMember.Attributes.Append(Document.CreateAttribute("Name")).Value = gi.GroupName;
-			XmlElement groupMembers = AddElement(groupMember, "GroupExpressions", null);
-			AddElement(groupMembers, "GroupExpression", "=Fields!" + gi.Field.FieldName + ".Value");
+			XmlElement groupExpressions = AddElement(groupMember, "GroupExpressions", null);
+			AddElement(groupExpressions, "GroupExpression", "=Fields!" + gi.Field.FieldName + ".Value");
 
 
 
-			XmlElement sortExps = AddElement(rowMembers, "SortExpressions", null);
+			XmlElement sortExps = AddElement(rowMember, "SortExpressions", null);
 			XmlElement sortExp = AddElement(sortExps, "SortExpression", null);
 			AddElement(sortExp, "Value", "=Fields!" + gi.Field.FieldName + ".Value");
 
@@ -1217,14 +1217,14 @@ namespace CashPrevRepGenLib
 					AddElement(sortExp, "Direction", "Descending");
 			}
 			
-			memb = AddElement(rowMembers, "TablixMembers", null);
+			memb = AddElement(rowMember, "TablixMembers", null);
 
 
 			//Antes do grupo vem dois membros das linhas de header
 			if (!ReportDef.ResumeRpt)
 			{
-				rowMembers = AddElement(memb, "TablixMember", null);
-				rowMembers = AddElement(memb, "TablixMember", null);
+				rowMember = AddElement(memb, "TablixMember", null);
+				rowMember = AddElement(memb, "TablixMember", null);
 			}
 
 			//Agora os dados ou grupo subsequente, se for o caso
@@ -1245,7 +1245,7 @@ namespace CashPrevRepGenLib
 			//Quanto mais subgrupos existirem, mais linhas haverá nos que contem-nos.
 			for(int i = LinhasDeTotaisPorGrupo[LinhasDeTotaisPorGrupo.Count - 1 - gi.Position]; i > 0; i--)
 			{
-					rowMembers = AddElement(memb, "TablixMember", null);
+					rowMember = AddElement(memb, "TablixMember", null);
 			}//fim dos totais de grupo
 			
 			return;
@@ -1253,16 +1253,15 @@ namespace CashPrevRepGenLib
 
 		private void AddGroupDetails(XmlElement membs)
 		{
-			XmlElement memb = membs;
 			XmlElement groupMember;
 
-			XmlElement rowMembers = AddElement(memb, "TablixMember", null);
-			groupMember = AddElement(rowMembers, "Group", null);
+			XmlElement rowMember = AddElement(membs, "TablixMember", null);
+			groupMember = AddElement(rowMember, "Group", null);
 			groupMember.Attributes.Append(Document.CreateAttribute("Name")).Value = "Details";
 				
 			if (ReportDef.SortFields.Count > 0)
 			{
-				XmlElement sortExps = AddElement(rowMembers, "SortExpressions", null);
+				XmlElement sortExps = AddElement(rowMember, "SortExpressions", null);
 
 				XmlElement sortExp;
 
@@ -1277,11 +1276,11 @@ namespace CashPrevRepGenLib
 				}
 			}
 				
-			var col = AddElement(rowMembers, "TablixMembers", null);
+			var detailMembers = AddElement(rowMember, "TablixMembers", null);
 
 			for (int x = 0; x < NumeroLinhasDetalhes; x++)
 			{
-				AddElement(col, "TablixMember", null);
+				AddElement(detailMembers, "TablixMember", null);
 			}
 
 			return;

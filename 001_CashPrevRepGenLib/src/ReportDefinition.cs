@@ -209,9 +209,9 @@ namespace CashPrevRepGenLib
             {
                 if (!FieldManager.FieldExists(GroupsProperty) || ReadProperty<colGroupInfo>(GroupsProperty) == null)
                 {//not loaded
-                    var fields = colGroupInfo.NewColGroupInfo();
-                    fields.ListChanged += new ListChangedEventHandler(GroupsListChanged);
-                    LoadProperty<colGroupInfo>(GroupsProperty, fields);
+                    var groups = colGroupInfo.NewColGroupInfo();
+                    groups.ListChanged += new ListChangedEventHandler(GroupsListChanged);
+                    LoadProperty<colGroupInfo>(GroupsProperty, groups);
                 }
                 return GetProperty<colGroupInfo>(GroupsProperty);
             }
@@ -303,7 +303,7 @@ namespace CashPrevRepGenLib
 
         public void BuildReportXml()
         {
-            using (var h = new WpfHourGlass())
+            using (new WpfHourGlass())
             {
 
             }
@@ -517,17 +517,17 @@ namespace CashPrevRepGenLib
                 XmlElement report = xmlDoc.DocumentElement;
                 var bg = new BodyGenerator(this, report);
                 bg.BuildBody();
-                var str = xmlDoc.InnerXml;
-                str = str.Replace(" xmlns=\"\"", " xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2008/01/reportdefinition\"").Trim();
-                xmlDoc.LoadXml(str);
+                var xml = xmlDoc.InnerXml;
+                xml = xml.Replace(" xmlns=\"\"", " xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2008/01/reportdefinition\"").Trim();
+                xmlDoc.LoadXml(xml);
 
                 var tw = new XmlTextWriter(new MemoryStream(), System.Text.Encoding.UTF8);
                 xmlDoc.Save(tw);
 
-                var TW1 = tw.BaseStream as MemoryStream;
-                TW1.Position = 0;
+                var stream = tw.BaseStream;
+                stream.Position = 0;
 
-                return TW1;
+                return stream;
             }
             catch (Exception ex)
             {

@@ -443,20 +443,20 @@ namespace CashPrevRepGenLib
         {
             List<AccountInfo> lista = new List<AccountInfo>();
 
-            foreach (var c in from a in atual
-                              join b in velha on a.Codigo equals b.Codigo into ng
-                              from c in ng.DefaultIfEmpty()
-                              select new { presentAccount = a, oldaccount = c })
+            foreach (var pair in from a in atual
+                                 join b in velha on a.Codigo equals b.Codigo into ng
+                                 from c in ng.DefaultIfEmpty()
+                                 select new { presentAccount = a, oldaccount = c })
             {
-                if (c.oldaccount != null)
+                if (pair.oldaccount != null)
                 {
-                    c.oldaccount.AccountName = c.presentAccount.AccountName;
-                    c.oldaccount.Inativa = c.presentAccount.Inativa;
-                    c.oldaccount.MarkMeClean();
+                    pair.oldaccount.AccountName = pair.presentAccount.AccountName;
+                    pair.oldaccount.Inativa = pair.presentAccount.Inativa;
+                    pair.oldaccount.MarkMeClean();
                 }
                 else
                 {
-                    lista.Add(c.presentAccount);
+                    lista.Add(pair.presentAccount);
                 }
 
             }
@@ -465,14 +465,14 @@ namespace CashPrevRepGenLib
 
             lista = new List<AccountInfo>();
 
-            foreach (var c in from b in velha
-                              join a in atual on b.Codigo equals a.Codigo into ng
-                              from c in ng.DefaultIfEmpty()
-                              select new { presentAccount = c, oldaccount = b })
+            foreach (var pair in from b in velha
+                                 join a in atual on b.Codigo equals a.Codigo into ng
+                                 from c in ng.DefaultIfEmpty()
+                                 select new { presentAccount = c, oldaccount = b })
             {
-                if (c.presentAccount == null)
+                if (pair.presentAccount == null)
                 {
-                    lista.Add(c.oldaccount);
+                    lista.Add(pair.oldaccount);
                 }
             }
 

@@ -104,9 +104,9 @@ namespace CashPrevRepGenLib
         private void Window_Closing(object sender, CancelEventArgs e)
         {
             // CLOSE PROTECTION
-            var w = DataContext as ReportFiltersVM;
-            if (w != null && !w.Closing)
-                w.CommandCancel.Execute(e);
+            var vm = DataContext as ReportFiltersVM;
+            if (vm != null && !vm.Closing)
+                vm.CommandCancel.Execute(e);
         }
     }
 }
