@@ -46,7 +46,7 @@ namespace CashPrevRepGenLib
                     for (int eventCounter = 0; eventCounter < eventCount; eventCounter++)
                     {
                         var weakEventHandler =
-                                ((EventHandler<EventArgs>)handlers.ElementAt(eventCounter)).Target as
+                                handlers.ElementAt(eventCounter).Target as
                                     IWeakEventHandler<EventArgs>;
 
                         // The handler has been already subscribed
@@ -69,7 +69,7 @@ namespace CashPrevRepGenLib
                     var eventCount = handlers.Count();
                     for (int eventCounter = 0; eventCounter < eventCount; eventCounter++)
                     {
-                        var weakEventHandler = ((EventHandler<EventArgs>)handlers.ElementAt(eventCounter)).Target as
+                        var weakEventHandler = handlers.ElementAt(eventCounter).Target as
                             IWeakEventHandler<EventArgs>;
 
                         // The handler has been already subscribed

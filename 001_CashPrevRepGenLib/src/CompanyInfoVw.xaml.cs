@@ -39,7 +39,7 @@ namespace CashPrevRepGenLib
         private RoutedEventHandler _objErrorEventRoutedEventHandler;
         private void ExceptionValidationErrorHandler(Object sender, RoutedEventArgs e)
         {
-            ValidationErrorEventArgs objValidationErrorEventArgs = (ValidationErrorEventArgs)(object)e;
+            ValidationErrorEventArgs objValidationErrorEventArgs = (ValidationErrorEventArgs)e;
 
             // Get the current object's instance
             Csla.Wpf.ViewModelBase<CompanyInfo> objViewModel = DataContext as Csla.Wpf.ViewModelBase<CompanyInfo>;

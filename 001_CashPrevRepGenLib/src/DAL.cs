@@ -37,7 +37,7 @@ namespace CashPrevRepGenLib
             _ConnectionString = new NpgsqlConnectionStringBuilder
             {
                 Host = String.IsNullOrWhiteSpace(server) ? "localhost" : server,
-                Port = String.IsNullOrWhiteSpace(port) ? 5432 : int.Parse(port),
+                Port = String.IsNullOrWhiteSpace(port) ? NpgsqlConnection.DefaultPort : int.Parse(port),
                 Database = dbname,
                 Username = idLogin,
                 Password = userPsw

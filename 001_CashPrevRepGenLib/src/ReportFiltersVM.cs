@@ -30,7 +30,7 @@ namespace CashPrevRepGenLib
                 GetListas();
 
             PrepareModel(model);
-            commandInvertSelection = new RelayCommand(Commandinvertselection_Executed, CanExecut_Commandinvertselection);
+            commandInvertSelection = new RelayCommand(CommandInvertSelection_Executed, CanExecute_CommandInvertSelection);
             commandSelLeafAccounts = new RelayCommand(CommandSelLeafAccounts_Executed, CanExecute_CommandSelLeafAccounts);
             commandChangePanel     = new RelayCommand(CommandChangePanel_Executed, CanExecute_CommandChangePanel);
             commandSaveFilters     = new RelayCommand(CommandSaveFilters_Executed, CanExecute_CommandSaveFilters);
@@ -246,7 +246,7 @@ namespace CashPrevRepGenLib
             }
         }
 
-        void Commandinvertselection_Executed(object args)
+        void CommandInvertSelection_Executed(object args)
         {
             try {
                 using (new WpfHourGlass()) {
@@ -283,7 +283,7 @@ namespace CashPrevRepGenLib
             }
         }
 
-        bool CanExecut_Commandinvertselection(object args)
+        bool CanExecute_CommandInvertSelection(object args)
         {
             return true;
         }
@@ -382,8 +382,7 @@ namespace CashPrevRepGenLib
                     md.MarkMeNew();
                     md.Id = Guid.NewGuid().ToString().Replace("-", "");
                     md.ApplyEdit();
-                    ReportFilters md1 = md.Save();
-                    Model = md1;
+                    Model = md.Save();
                     Util.MessageBox("Dados salvos com sucesso!", DAL.AppTitle, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                 } else {
                     Util.MessageBox("Há erros neste formulário. Corrija-os antes de salvá-lo.", DAL.AppTitle, MessageBoxButton.OK, MessageBoxImage.Asterisk);
@@ -431,7 +430,7 @@ namespace CashPrevRepGenLib
             return true;
         }
 
-        private void ErrorOcurredHandler(object sender, global::Csla.Wpf.ErrorEventArgs e)
+        private void ErrorOcurredHandler(object sender, Csla.Wpf.ErrorEventArgs e)
         {
             Util.ShowEventHandlerError(e.Error);
         }
@@ -448,7 +447,7 @@ namespace CashPrevRepGenLib
         void CommandShowReport_Executed(object args)
         {
             try {
-                RuleArgs e = new global::Csla.Validation.RuleArgs(ReportFilters.DummyProperty);
+                RuleArgs e = new RuleArgs(ReportFilters.DummyProperty);
                 if (!ReportFilters.VerificarDatas(Model, e)) {
                     Util.MessageBox(e.Description, DAL.AppTitle, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     return;
@@ -464,12 +463,12 @@ namespace CashPrevRepGenLib
                 rd.ReportTitle = Report.ReportName;
 
                 MemoryStream ms = new MemoryStream((rd.ReportDefData as MemoryStream).ToArray());
-                string xxx = new StreamReader(ms, System.Text.Encoding.UTF8).ReadToEnd();
+                string xml = new StreamReader(ms, System.Text.Encoding.UTF8).ReadToEnd();
                 ms.Position = 0;
 
                 XmlDocument document = new XmlDocument();
                 document.XmlResolver = null;
-                document.LoadXml(xxx);
+                document.LoadXml(xml);
                 MemoryStream ms1 = new MemoryStream();
                 document.Save(ms1);
                 ms1.Position = 0;
@@ -495,7 +494,7 @@ namespace CashPrevRepGenLib
             root.Children = colAccountInfo.NewColAccountInfo();
             List<AccountInfo> children = col.Where(a => a.CodPai == root.Codigo && a.Codigo != a.CodPai).OrderBy(a => a.AccountName).ToList();
             for (int i = 0; i < children.Count; i++) {
-                AccountInfo ai = (AccountInfo)children[i];
+                AccountInfo ai = children[i];
                 root.Children.Add(ai);
                 MontaArvore(col, ai);
             }
@@ -506,10 +505,10 @@ namespace CashPrevRepGenLib
         {
             try {
                 if (Model.IsDirty) {
-                    MessageBoxResult x = Util.MessageBox("Os dados dos filtros atuais foram alterados. Deseja salvá-los antes de criar novos filtros?", DAL.AppTitle, MessageBoxButton.YesNoCancel, MessageBoxImage.Question, MessageBoxResult.Cancel);
-                    if (x == MessageBoxResult.Cancel) {
+                    MessageBoxResult result = Util.MessageBox("Os dados dos filtros atuais foram alterados. Deseja salvá-los antes de criar novos filtros?", DAL.AppTitle, MessageBoxButton.YesNoCancel, MessageBoxImage.Question, MessageBoxResult.Cancel);
+                    if (result == MessageBoxResult.Cancel) {
                         return;
-                    } else if (x == MessageBoxResult.Yes) {
+                    } else if (result == MessageBoxResult.Yes) {
                         if (Model.IsNew || Util.IsNullOrBlank(Model.FilterName)) {
                             FilterNameVM vm = new FilterNameVM(Model);
                             GenericInteractionRequestEventArgs e = new GenericInteractionRequestEventArgs(vm, ModalityType.Modal, DAL.AppTitle, InteractionRequestType.Popup, typeof(FilterNameVw));
@@ -543,28 +542,28 @@ namespace CashPrevRepGenLib
         {
             using (new WpfHourGlass()) {
                 filters.ListaContas = Util.DeepCopy(ListaContas);
-                var rest = filters.ListaContas.Where(a => a.CodPai == "000" && a.Codigo != "000").OrderBy(a => a.AccountName).ToList();
+                var topAccounts = filters.ListaContas.Where(a => a.CodPai == "000" && a.Codigo != "000").OrderBy(a => a.AccountName).ToList();
                 filters.Contas = colAccountInfo.NewColAccountInfo();
-                for (int i = 0; i < rest.Count; i++) {
-                    AccountInfo element = (AccountInfo)rest[i];
+                for (int i = 0; i < topAccounts.Count; i++) {
+                    AccountInfo element = topAccounts[i];
                     filters.Contas.Add(element);
                     MontaArvore(filters.ListaContas, element);
                 }
 
                 filters.ListaCCustos = Util.DeepCopy(ListaCCustos);
-                rest = filters.ListaCCustos.Where(a => a.CodPai == "000" && a.Codigo != "000").OrderBy(a => a.AccountName).ToList();
+                topAccounts = filters.ListaCCustos.Where(a => a.CodPai == "000" && a.Codigo != "000").OrderBy(a => a.AccountName).ToList();
                 filters.CCustos = colAccountInfo.NewColAccountInfo();
-                for (int i = 0; i < rest.Count; i++) {
-                    AccountInfo element = (AccountInfo)rest[i];
+                for (int i = 0; i < topAccounts.Count; i++) {
+                    AccountInfo element = topAccounts[i];
                     filters.CCustos.Add(element);
                     MontaArvore(filters.ListaCCustos, element);
                 }
 
                 filters.ListaRecDesps = Util.DeepCopy(ListaRecDesps);
-                rest = filters.ListaRecDesps.Where(a => a.CodPai == "000" && a.Codigo != "000").OrderBy(a => a.AccountName).ToList();
+                topAccounts = filters.ListaRecDesps.Where(a => a.CodPai == "000" && a.Codigo != "000").OrderBy(a => a.AccountName).ToList();
                 filters.RecDesps = colAccountInfo.NewColAccountInfo();
-                for (var i = 0; i < rest.Count; i++) {
-                    var element = (AccountInfo) rest[i];
+                for (var i = 0; i < topAccounts.Count; i++) {
+                    var element = topAccounts[i];
                     filters.RecDesps.Add(element);
                     MontaArvore(filters.ListaRecDesps, element);
                 }
@@ -584,9 +583,9 @@ namespace CashPrevRepGenLib
             CancelEventArgs ce = args as CancelEventArgs;
             try {
                 if (Model.IsDirty) {
-                    MessageBoxResult x = Util.MessageBox("Algumas informações foram alteradas neste formulário." + Environment.NewLine +
+                    MessageBoxResult result = Util.MessageBox("Algumas informações foram alteradas neste formulário." + Environment.NewLine +
                                  "Deseja salvar estas alterações antes de fechar?", DAL.AppTitle, MessageBoxButton.YesNoCancel, MessageBoxImage.Question, MessageBoxResult.Yes);
-                    if (x == MessageBoxResult.Yes) {
+                    if (result == MessageBoxResult.Yes) {
                         if (Model.IsValid) {
                             Closing = true;
                             Save();
@@ -601,7 +600,7 @@ namespace CashPrevRepGenLib
                                 ce.Cancel = true;
                             return;
                         }
-                    } else if (x == MessageBoxResult.Cancel) {
+                    } else if (result == MessageBoxResult.Cancel) {
                         if (ce != null)
                             ce.Cancel = true;
                         return;

@@ -255,7 +255,7 @@ namespace CashPrevRepGenLib
             }
             set 
             {
-                if (value == null || value == null) Model.FieldTitleFGColor = null;
+                if (value == null) Model.FieldTitleFGColor = null;
                 else Model.FieldTitleFGColor = Util.ToARGB(value); 
                 OnPropertyChanged("FieldTitleFGColor");
             }
@@ -270,7 +270,7 @@ namespace CashPrevRepGenLib
             }
             set 
             {
-                if (value == null || value == null) Model.FieldTitleBGColor = null;
+                if (value == null) Model.FieldTitleBGColor = null;
                 else Model.FieldTitleBGColor = Util.ToARGB(value);
                 OnPropertyChanged("FieldTitleBGColor"); 
             }
@@ -285,7 +285,7 @@ namespace CashPrevRepGenLib
             }
             set 
             {
-                if (value == null || value == null) Model.FieldDataFGColor = null;
+                if (value == null) Model.FieldDataFGColor = null;
                 else Model.FieldDataFGColor = Util.ToARGB(value);
                 OnPropertyChanged("FieldDataFGColor"); 
             }
@@ -300,7 +300,7 @@ namespace CashPrevRepGenLib
             }
             set 
             {
-                if (value == null || value == null) Model.FieldDataBGColor = null;
+                if (value == null) Model.FieldDataBGColor = null;
                 else Model.FieldDataBGColor = Util.ToARGB(value); 
                 OnPropertyChanged("FieldDataBGColor"); 
             }
@@ -315,7 +315,7 @@ namespace CashPrevRepGenLib
             }
             set 
             {
-                if (value == null || value == null) Model.GroupTextFGColor = null;
+                if (value == null) Model.GroupTextFGColor = null;
                 else Model.GroupTextFGColor = Util.ToARGB(value);
                 OnPropertyChanged("GroupTextFGColor"); 
             }
@@ -330,7 +330,7 @@ namespace CashPrevRepGenLib
             }
             set 
             {
-                if (value == null || value == null) Model.GroupTextBGColor = null;
+                if (value == null) Model.GroupTextBGColor = null;
                 else Model.GroupTextBGColor = Util.ToARGB(value);
                 OnPropertyChanged("GroupTextBGColor"); 
             }

@@ -30,7 +30,7 @@ namespace CashPrevRepGenLib.Interactions
 
 		public void Invoke(GenericInteractionRequestEventArgs parameter)
 		{
-			GenericInteractionRequestEventArgs args = parameter as GenericInteractionRequestEventArgs;
+			GenericInteractionRequestEventArgs args = parameter;
 
 			switch (args.Type)
 			{
@@ -38,13 +38,13 @@ namespace CashPrevRepGenLib.Interactions
 					HandleDialogRequest(args);
 					break;
 				case InteractionRequestType.ShowTab:
-					TabControl c = AssociatedObject as TabControl;
-					c.Visibility = Visibility.Visible;
+					TabControl tabToShow = AssociatedObject as TabControl;
+					tabToShow.Visibility = Visibility.Visible;
 					break;
 				case InteractionRequestType.HideTab:
-					TabControl c2 = AssociatedObject as TabControl;
+					TabControl tabToHide = AssociatedObject as TabControl;
 					// Hidden rather than Collapsed keeps the tab control's layout space reserved.
-					c2.Visibility = Visibility.Hidden;
+					tabToHide.Visibility = Visibility.Hidden;
 					break;
 				case InteractionRequestType.CloseWindow:
 					App.MainWindow.Close();
@@ -60,8 +60,6 @@ namespace CashPrevRepGenLib.Interactions
 
 		private void HandleDialogRequest(GenericInteractionRequestEventArgs args)
 		{
-			Dictionary<UIElement, bool> currentState = new Dictionary<UIElement, bool>();
-
 			// Every modality ends in ShowWindow, which decides between blocking and non-blocking
 			// display.
 			switch (args.Modal)
