@@ -33,7 +33,7 @@ namespace MineRex
         /// <summary>
         /// Full path of options.dat, set by LoadCustomSettings from the application folder.
         /// </summary>
-        private static string P;
+        private static string OptionsFilePath;
         /// <summary>
         /// Maps each UserOverrides name to its value. The defaults are strings, except
         /// CslaPrincipalCacheSize, which is an int. The four connection-string names hold
@@ -184,9 +184,9 @@ namespace MineRex
 
             // Must run before any GetPropertyValue call, because until now _Settings is empty and
             // every lookup throws.
-            P = System.IO.Path.Combine(ApplicationFolderPath, "options.dat");
+            OptionsFilePath = System.IO.Path.Combine(ApplicationFolderPath, "options.dat");
             //Check For the existence of a serialized AppSettings
-            if (!File.Exists(P))
+            if (!File.Exists(OptionsFilePath))
             {
                 
                 // On first run, every UserOverrides name except the four connection-string entries
@@ -220,13 +220,13 @@ namespace MineRex
                 Config.Save(ConfigurationSaveMode.Full);
                 // Save rebuilds the connection string and saves Config once more, then writes
                 // options.dat so the next start takes the file branch.
-                Save(P);
+                Save(OptionsFilePath);
             }
             else
             {
                 // Load replaces the whole dictionary with the file's contents. An option missing
                 // from the file is then missing from _Settings, and reading it throws.
-                Load(P);
+                Load(OptionsFilePath);
                 BuildConnectionString();
                 Config.Save(ConfigurationSaveMode.Full);
             }

@@ -54,8 +54,8 @@ namespace MineRex.Controls
 
             for (int i = 0; i < Items.Count; i++)
             {
-                var all = Items[i];
-                var LBI = ItemContainerGenerator.ContainerFromItem(all) as ListBoxItem;
+                var current = Items[i];
+                var LBI = ItemContainerGenerator.ContainerFromItem(current) as ListBoxItem;
 
                 if (LBI != null)
                 {
@@ -138,14 +138,14 @@ namespace MineRex.Controls
                         {
                             item.IsSelected = true;
 
-                            var LV = UpwardSearchListBox(item);
+                            var LB = UpwardSearchListBox(item);
 
-                            if (LV != null)
+                            if (LB != null)
                             {
-                                for (int i = 0; i < LV.Items.Count; i++)
+                                for (int i = 0; i < LB.Items.Count; i++)
                                 {
-                                    var temp = LV.Items[i];
-                                    var LBI = LV.ItemContainerGenerator.ContainerFromItem(temp) as ListBoxItem;
+                                    var current = LB.Items[i];
+                                    var LBI = LB.ItemContainerGenerator.ContainerFromItem(current) as ListBoxItem;
 
                                     if (LBI != null)
                                     {

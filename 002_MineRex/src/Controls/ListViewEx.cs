@@ -77,8 +77,8 @@ namespace MineRex.Controls
 
             for (int i = 0; i < Items.Count; i++)
             {
-                var all = Items[i];
-                var LVI = ItemContainerGenerator.ContainerFromItem(all) as ListViewItem;
+                var current = Items[i];
+                var LVI = ItemContainerGenerator.ContainerFromItem(current) as ListViewItem;
 
                 if (LVI != null)
                 {
@@ -155,8 +155,8 @@ namespace MineRex.Controls
                             {
                                 for (int i = 0; i < ListView.Items.Count; i++)
                                 {
-                                    var temp = ListView.Items[i];
-                                    var LVI = ListView.ItemContainerGenerator.ContainerFromItem(temp) as ListViewItem;
+                                    var current = ListView.Items[i];
+                                    var LVI = ListView.ItemContainerGenerator.ContainerFromItem(current) as ListViewItem;
 
                                     if (LVI != null)
                                     {

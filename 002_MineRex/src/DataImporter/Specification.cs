@@ -651,10 +651,10 @@ namespace MineRex.DataImporter
         {
             if (args.PropertyName == "TargetColumn")
             {
-                foreach (var all in SourceColumns)
+                foreach (var column in SourceColumns)
                 {
-                    if (all != sender && all.TargetColumn == (sender as SourceColumn).TargetColumn)
-                        all.TargetColumn = null;
+                    if (column != sender && column.TargetColumn == (sender as SourceColumn).TargetColumn)
+                        column.TargetColumn = null;
                 }
             }
         }

@@ -77,7 +77,7 @@ namespace MineRex.Interactions
 
         public void Invoke(GenericInteractionRequestEventArgs parameter)
         {
-            GenericInteractionRequestEventArgs args = parameter as GenericInteractionRequestEventArgs;
+            GenericInteractionRequestEventArgs args = parameter;
             switch (args.Type)
             {
                 case InteractionRequestType.Dialog:
@@ -88,7 +88,6 @@ namespace MineRex.Interactions
 
         private void HandleDialogRequest(GenericInteractionRequestEventArgs args)
         {
-            Dictionary<UIElement, bool> currentState = new Dictionary<UIElement, bool>();
             switch (args.Modal)
             {
                 case ModalityType.None:
@@ -257,24 +256,24 @@ namespace MineRex.Interactions
             InteractionRequestTrigger trigger = d as InteractionRequestTrigger;
             if (e.OldValue != null)
             {
-                GenericInteractionRequestObj tmpIGII = e.OldValue as GenericInteractionRequestObj;
-                if (tmpIGII != null)
+                GenericInteractionRequestObj oldRequest = e.OldValue as GenericInteractionRequestObj;
+                if (oldRequest != null)
                 {
-                    tmpIGII.Raised -= trigger.OnRaised;
+                    oldRequest.Raised -= trigger.OnRaised;
                 }
             }
             if (e.NewValue != null)
             {
-                GenericInteractionRequestObj tmpIGII2 = e.NewValue as GenericInteractionRequestObj;
-                if (tmpIGII2 != null)
+                GenericInteractionRequestObj newRequest = e.NewValue as GenericInteractionRequestObj;
+                if (newRequest != null)
                 {
-                    tmpIGII2.Raised += trigger.OnRaised;
+                    newRequest.Raised += trigger.OnRaised;
                 }
             }          
         }
 
         // Private Methods
-        private void OnRaised(object obj, GenericInteractionRequestEventArgs args)
+        private void OnRaised(object sender, GenericInteractionRequestEventArgs args)
         {
             if (args != null)
             {
@@ -340,10 +339,10 @@ namespace MineRex.Interactions
         // Static Methods
         private static void OnAssociatedObjectChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            Interactions tmp = sender as Interactions;
-            if (tmp != null)
+            Interactions interactions = sender as Interactions;
+            if (interactions != null)
             {
-                tmp.ItTriggers.AssociatedObject = tmp.AssociatedObject;
+                interactions.ItTriggers.AssociatedObject = interactions.AssociatedObject;
             }
         }
 

@@ -17,7 +17,7 @@ using System.Security.Principal;
 namespace MineRex.ViewModels
 {
     /// <summary>
-    /// This class is a ViewModel of the View ErrorMessageVw . This object is normally created by the Util.MessageBoxError method.
+    /// This class is a ViewModel of the View ErrorMessageVw . This object is normally created by the Util.ShowEventHandlerError method.
     /// </summary>
     public class ErrorMessageVM : ViewModelBase
     {
@@ -91,10 +91,10 @@ namespace MineRex.ViewModels
         {
             get
             {
-                SystemIconConverter ss = new SystemIconConverter();
+                SystemIconConverter converter = new SystemIconConverter();
                 // A new converter and a new image are built on every read, passing Icon as the
                 // value with no converter parameter or culture.
-                return (ImageSource)ss.Convert(null, typeof(MessageBoxImage), Icon, null);
+                return (ImageSource)converter.Convert(null, typeof(MessageBoxImage), Icon, null);
             }
         }
 

@@ -3,7 +3,7 @@ using System;
 namespace MineRex.ViewModels
 {
     /// <summary>
-    /// It is an exception that can be send to the Util.ShowUniqueException.
+    /// It is an exception that can be send to the Util.ShowEventHandlerError.
     /// </summary>
     public class LocalHandledException : Exception
     {

@@ -546,21 +546,21 @@ namespace MineRex.ViewModels
 
         public string GetPropertyFriendlyName(string PropertyName)
         {
-            Type objProperty;	
+            Type objType;	
             PropertyInfo pi = null;
-            int idxPair = PropertyName.IndexOf(".");
-            objProperty = this.GetType();
+            int idxDot = PropertyName.IndexOf(".");
+            objType = this.GetType();
 
             // A dotted path is resolved only when its first five characters read "model" in any
             // case, by asking the Model object for the part after the first dot: "Model.Name" asks
             // Model for "Name". Any other dotted path is returned unchanged.
-            if (idxPair > 0)
+            if (idxDot > 0)
             {
                 var strModel = PropertyName.Substring(0, Math.Min(5, PropertyName.Length));
 
                 if(strModel.ToUpper() == "MODEL")
                 {
-                    pi = objProperty.GetProperty("Model");
+                    pi = objType.GetProperty("Model");
 
                     var iModel = pi.GetValue(this, null) as IGetPropertyFriendlyName;
 
@@ -570,12 +570,12 @@ namespace MineRex.ViewModels
                         return PropertyName;
                     }
 
-                    return iModel.GetPropertyFriendlyName(PropertyName.Substring(idxPair + 1));
+                    return iModel.GetPropertyFriendlyName(PropertyName.Substring(idxDot + 1));
                 }
             }
             else
             {
-                pi = objProperty.GetProperty(PropertyName);
+                pi = objType.GetProperty(PropertyName);
             }
 
             MemberInfo mInf = pi;

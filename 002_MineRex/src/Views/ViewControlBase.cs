@@ -75,19 +75,19 @@ namespace MineRex.Views
         {
             ValidationErrorEventArgs args = (ValidationErrorEventArgs)e;
             ViewModelBase objViewModel = this.DataContext as ViewModelBase;
-            BindingExpression oldBindingExpression = (BindingExpression)args.Error.BindingInError;
+            BindingExpression bindingExpression = (BindingExpression)args.Error.BindingInError;
 
             // Errors whose binding has no source object are ignored, because no class name can be
             // taken from them, and so are errors while the data context is no view model.
-            if (oldBindingExpression.DataItem == null || objViewModel == null)
+            if (bindingExpression.DataItem == null || objViewModel == null)
             {
                 return;
             }
 
             // The source object's ToString together with the friendly property name forms the key
             // used for both adding and removing the error.
-            string sourceClassName = oldBindingExpression.DataItem.ToString();
-            string sourcePropertyName = oldBindingExpression.ParentBinding.Path.Path;
+            string sourceClassName = bindingExpression.DataItem.ToString();
+            string sourcePropertyName = bindingExpression.ParentBinding.Path.Path;
 
             sourcePropertyName = objViewModel.GetPropertyFriendlyName(sourcePropertyName);
 
