@@ -208,10 +208,10 @@ namespace MineRex.DataImporter
                         }
                         if (!col.AllowDuplicatedValues && col.SourceColumnIndex > -1)
                         {
-                            if (Enumerable.Select(
-                                    Enumerable.OrderByDescending(
-                                    Enumerable.Select(Enumerable.GroupBy(data.Rows, v => (string)v[col.SourceColumnIndex]),
-                                                   g => new { Contagem = Enumerable.Count(g) }), g => g.Contagem), g => g.Contagem).FirstOrDefault() > 1)
+                            if (data.Rows.GroupBy(v => (string)v[col.SourceColumnIndex])
+                                         .Select(g => new { Contagem = g.Count() })
+                                         .OrderByDescending(g => g.Contagem)
+                                         .Select(g => g.Contagem).FirstOrDefault() > 1)
                             {
                                 Importer.Errors.Add("Campo '" + col.DisplayTargetFieldname + "' não pode conter valores duplicados.");
                             }
@@ -238,9 +238,9 @@ namespace MineRex.DataImporter
                             }
                             if (sb.Length > 0)
                             {
-                                string str = sb.ToString();
-                                str = str.Substring(0, str.Length - 2);
-                                Importer.Errors.Add("Erros na linha '" + iRow.ToString() + "': " + str + ".");
+                                string rowErrors = sb.ToString();
+                                rowErrors = rowErrors.Substring(0, rowErrors.Length - 2);
+                                Importer.Errors.Add("Erros na linha '" + iRow.ToString() + "': " + rowErrors + ".");
                             }
                         }
                     }
@@ -304,8 +304,8 @@ namespace MineRex.DataImporter
                     return;
                 }
                 SelectSpecificationVm selectSpecification = new SelectSpecificationVm(speclist, this);
-                GenericInteractionRequestEventArgs config = new GenericInteractionRequestEventArgs(selectSpecification, ModalityType.Global, Util.App.Title, InteractionRequestType.Dialog, typeof(SelectSpecificationView));
-                GenericInteractionNotification.Raise(config);
+                GenericInteractionRequestEventArgs request = new GenericInteractionRequestEventArgs(selectSpecification, ModalityType.Global, Util.App.Title, InteractionRequestType.Dialog, typeof(SelectSpecificationView));
+                GenericInteractionNotification.Raise(request);
                 if (selectSpecification.SelectedItem != null)
                 {
                     Parser parser = Parser;
@@ -329,10 +329,10 @@ namespace MineRex.DataImporter
         {
             try
             {
-                InteractionInputBox config = Util.ShowInputBox(GenericInteractionNotification, "Informe um título para a especificação:", "", "Salvar especificação", false, ModalityType.Global);
-                if (config.Response != null && config.Response.Trim().Length > 0)
+                InteractionInputBox inputBox = Util.ShowInputBox(GenericInteractionNotification, "Informe um título para a especificação:", "", "Salvar especificação", false, ModalityType.Global);
+                if (inputBox.Response != null && inputBox.Response.Trim().Length > 0)
                 {
-                    Parser.Specification.Title = config.Response;
+                    Parser.Specification.Title = inputBox.Response;
                     Importer.SaveSpecification(Parser.Specification);
                     Util.MessageBox("Especificação de importação salva com sucesso!", Util.App.Title, MessageBoxButton.OK, MessageBoxImage.Information, MessageBoxResult.Cancel, MessageBoxOptions.None);
                 }
@@ -443,14 +443,14 @@ namespace MineRex.DataImporter
             {
                 lock (this.objlock)
                 {
-                    this.PropertyChangedHandlers = (PropertyChangedEventHandler)System.Delegate.Combine(this.PropertyChangedHandlers, value);
+                    this.PropertyChangedHandlers += value;
                 }
             }
             remove
             {
                 lock (this.objlock)
                 {
-                    this.PropertyChangedHandlers = (PropertyChangedEventHandler)System.Delegate.Remove(this.PropertyChangedHandlers, value);
+                    this.PropertyChangedHandlers -= value;
                 }
             }
         }
@@ -458,7 +458,7 @@ namespace MineRex.DataImporter
         protected virtual void OnPropertyChanged(string PropertyName)
         {
             PropertyChangedEventHandler handler = PropertyChangedHandlers;
-            if ((handler != null))
+            if (handler != null)
             {
                 handler(this, new PropertyChangedEventArgs(PropertyName));
             }
@@ -665,14 +665,14 @@ namespace MineRex.DataImporter
             {
                 lock (this.objlock)
                 {
-                    this.PropertyChangedHandlers = (PropertyChangedEventHandler)System.Delegate.Combine(this.PropertyChangedHandlers, value);
+                    this.PropertyChangedHandlers += value;
                 }
             }
             remove
             {
                 lock (this.objlock)
                 {
-                    this.PropertyChangedHandlers = (PropertyChangedEventHandler)System.Delegate.Remove(this.PropertyChangedHandlers, value);
+                    this.PropertyChangedHandlers -= value;
                 }
             }
         }
@@ -680,7 +680,7 @@ namespace MineRex.DataImporter
         protected virtual void OnPropertyChanged(string PropertyName)
         {
             PropertyChangedEventHandler handler = PropertyChangedHandlers;
-            if ((handler != null))
+            if (handler != null)
             {
                 handler(this, new PropertyChangedEventArgs(PropertyName));
             }
@@ -744,7 +744,7 @@ namespace MineRex.DataImporter
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return (IEnumerator)new GenericEnumerator(Rows.ToArray());
+            return new GenericEnumerator(Rows.ToArray());
         }
     }
 

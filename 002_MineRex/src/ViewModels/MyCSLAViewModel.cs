@@ -111,7 +111,7 @@ namespace MineRex.ViewModels
             }
             if (this.closeNotification == null)
             {
-                this.closeNotification = new GenericInteractionRequestObj(); ;
+                this.closeNotification = new GenericInteractionRequestObj();
             }
         }
 

@@ -67,7 +67,7 @@ namespace MineRex.ViewModels
         {
             // Validation.ErrorEvent is raised with ValidationErrorEventArgs, so the cast holds for
             // every event this handler is registered for.
-            ValidationErrorEventArgs objValidationErrorEventArgs = (ValidationErrorEventArgs)(object)e;
+            ValidationErrorEventArgs objValidationErrorEventArgs = (ValidationErrorEventArgs)e;
             //acquire the ViewModel (DataContext of FrameworkElement)
             var objUIBase = this.DataContext as ViewModelBase;
 
