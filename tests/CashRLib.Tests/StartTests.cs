@@ -5,7 +5,7 @@ using CashPrevRepGenLib;
 using Npgsql;
 using Xunit;
 
-// Issue 4: the host's start of the extension and the close of an unregistered copy.
+// The host's start of the extension and the close of an unregistered copy.
 public class StartTests
 {
     [Fact]
